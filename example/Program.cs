@@ -31,9 +31,7 @@ public static class Host
 				Wait(float.Parse(w[1]));
 				break;
 			case "key":
-				foreach (string k in w[1].Split('+')) Input.keys.Add(Enum.Parse<KeyCode>(k));
-				Wait(float.Parse(w[2]));
-				Input.keys.Clear();
+				Press(w[1].Split('+').Select(Enum.Parse<KeyCode>).ToList(), float.Parse(w[2]));
 				break;
 			case "touch":
 				Touch(w[1].Split('+'), float.Parse(w[2]));
@@ -53,6 +51,13 @@ public static class Host
 	static void Wait(float seconds)
 	{
 		for (int i = 0; i < Math.Round(seconds / Engine.frameTime) && !Engine.quit; i++) Engine.Frame();
+	}
+
+	static void Press(System.Collections.Generic.List<KeyCode> keys, float seconds)
+	{
+		Input.keys.UnionWith(keys);
+		Wait(seconds);
+		Input.keys.Clear();
 	}
 
 	// Holds a touch on each named object: it begins, rests, then ends on the frame after.

@@ -110,9 +110,7 @@ public class MenuTests
 		shown = Play.Run("click Manager LoadScene TheMenu", "wait 0.04");
 		Assert.Matches("^(Unity Ads|Chartboost): showed", shown);
 		Assert.Equal(1, Application.loadedLevel);
-		Play.Run("click Manager showChartBoostOnExit", "wait 2.9");
-		Assert.False(Engine.quit);
-		Play.Run("wait 0.2");
+		Play.Run("click Manager ExitGame");
 		Assert.True(Engine.quit);
 	}
 

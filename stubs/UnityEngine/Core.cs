@@ -204,7 +204,6 @@ namespace UnityEngine
 
 		public Quaternion rotation => new Quaternion { angle = worldAngle };
 		public Vector3 right => Turn(new Vector3(1, 0, 0), worldAngle);
-		public Vector3 up => Turn(Vector3.up, worldAngle);
 		internal Vector3 lossyScale => parent == null ? localScale : Vector3.Scale(localScale, parent.lossyScale);
 
 		public void Translate(Vector3 by) => position += Turn(by, worldAngle);

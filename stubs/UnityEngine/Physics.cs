@@ -12,7 +12,6 @@ namespace UnityEngine
 	{
 		public Vector2 velocity;
 		public float mass = 1;
-		public float gravityScale = 1;
 		public bool isKinematic;
 		internal Vector2 force;
 
@@ -55,7 +54,7 @@ namespace UnityEngine
 
 	public static class Physics2D
 	{
-		public static Vector2 gravity = new Vector2(0, -9.81f);
+		static readonly Vector2 gravity = new Vector2(0, -9.81f);
 		const float touching = 0.01f;
 		static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
 
@@ -67,7 +66,7 @@ namespace UnityEngine
 			var now = new HashSet<(Collider2D, Collider2D)>();
 			foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D>().Where(b => !b.isKinematic))
 			{
-				body.velocity += (gravity * body.gravityScale + body.force * (1 / body.mass)) * dt;
+				body.velocity += (gravity + body.force * (1 / body.mass)) * dt;
 				body.force = Vector2.zero;
 				body.transform.position += (Vector3)(body.velocity * dt);
 				Collider2D a = body.GetComponent<Collider2D>();
