@@ -458,12 +458,9 @@ namespace UnityEngine
 			if (!methods.TryGetValue(key, out MethodInfo m))
 				methods[key] = m = target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			if (m == null) return false;
-			ParameterInfo[] ps = m.GetParameters();
-			if (ps.Length == 1 && arg is string s && ps[0].ParameterType != typeof(string))
-				arg = Convert.ChangeType(s, ps[0].ParameterType);
 			try
 			{
-				if (m.Invoke(target, ps.Length == 1 ? new[] { arg } : null) is IEnumerator routine)
+				if (m.Invoke(target, m.GetParameters().Length == 1 ? new[] { arg } : null) is IEnumerator routine)
 					Resume(target, routine);
 			}
 			catch (TargetInvocationException e)
