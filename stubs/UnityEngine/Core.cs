@@ -424,12 +424,8 @@ namespace UnityEngine
 		static void Load(int index)
 		{
 			loading = -1;
-			foreach (GameObject g in objects.ToList())
-			{
-				GameObject root = g;
-				while (root.transform.parent != null) root = root.transform.parent.gameObject;
-				if (!root.kept) Remove(g);
-			}
+			foreach (GameObject g in objects.Where(g => g.transform.parent == null && !g.kept).ToList())
+				Remove(g);
 			Application.loadedLevel = index;
 			building = true;
 			scenes[index].build();
