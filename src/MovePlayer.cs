@@ -51,7 +51,7 @@ public class MovePlayer : MonoBehaviour {
 		groundCheckCode();
 		jumpCode();
 		// Both jump flags clear once the player is grounded again after a jump.
-		if(jumpedOnce&&isGrounded){
+		if(jumpedOnce&&isGrounded&&body.velocity.y<=0){
 			jumpedOnce = jumpedTwice = false;
 		}
 		

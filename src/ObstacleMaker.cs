@@ -87,7 +87,6 @@ public class ObstacleMaker : MonoBehaviour
 		
 		if(timeBetween > 0.75f)
 		{
-			difChrono += Time.deltaTime;
 			if(difChrono >= diffTime)
 			{
 				timeBetween -= 0.2f;

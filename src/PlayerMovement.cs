@@ -132,7 +132,7 @@ public class PlayerMovement : MonoBehaviour
 		if(attackButton.isDown || Input.GetKey(KeyCode.X))
 		{
 			anim.SetBool("isKick",true);
-			AttackCheck(attackObject, transform.right);
+			AttackCheck(attackObject, transform.right * transform.localScale.x);
 			
 		}
 		else

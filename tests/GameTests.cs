@@ -35,11 +35,11 @@ public class GameTests
 		maker.timeBetween = 0.6f;
 		Play.Run("wait 0.02");
 		Assert.Equal(1f, maker.timeBetween);
-		Play.Run("wait 8");
+		Play.Run("wait 16");
 		Assert.Equal(7.5f, maker.limitTarget);
 		Assert.Equal(7.5f, At("LimitLine").y, 0.05f);
 		maker.limitTarget = 6.4f;
-		Play.Run("wait 7.6");
+		Play.Run("wait 15");
 		Assert.Equal(6f, maker.limitTarget);
 		Assert.Equal(6f, At("LimitLine").y, 0.05f);
 	}
@@ -159,6 +159,10 @@ public class GameTests
 		Assert.Equal(3, sound.played.Count(c => c.name == "kick"));
 		Play.Run("wait 0.02", "key X 0.02");
 		Assert.Equal(4, sound.played.Count(c => c.name == "kick"));
+		// Facing left, the kick reaches a box a little way off on the left.
+		hero.position = Play.Boxes.Single().transform.position + new Vector3(1.35f, 0.3f, 0);
+		Play.Run("key LeftArrow 0.02", "key X 0.02");
+		Assert.Equal(5, sound.played.Count(c => c.name == "kick"));
 		hero.position = new Vector3(6.3f, 0.75f, 0);
 		Play.Run("key RightArrow 0.1");
 		Assert.False(player.canMove);
