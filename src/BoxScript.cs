@@ -21,7 +21,7 @@ public class BoxScript : MonoBehaviour {
 	public bool isAlert;
 	public Color dangerColor;
 	public float colorTimer;
-	float colorChorno;
+	float colorChrono;
 	SpriteRenderer sprite;
 	
 	
@@ -123,16 +123,16 @@ public class BoxScript : MonoBehaviour {
 			GetComponent<AudioSource>().Play();
 		}
 		
-		colorChorno+=Time.deltaTime;
+		colorChrono+=Time.deltaTime;
 		
-		if(colorChorno>colorTimer){
+		if(colorChrono>colorTimer){
 			
 			if(sprite.color==Color.white){
 				sprite.color = dangerColor;
 			}else{
 				sprite.color = Color.white;
 			}
-			colorChorno=0;
+			colorChrono=0;
 		}
 	}
 	
