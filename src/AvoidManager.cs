@@ -48,7 +48,7 @@ public class AvoidManager : MonoBehaviour {
 	/// </summary>
 	void checkRate(){
 		if(isMenu){
-			if(PlayerPrefs.GetString("RateUs").ToString().Contains("later")){
+			if(PlayerPrefs.GetString("RateUs").Contains("later")){
 				ratePanel.SetActive(true);
 				menuPanel.SetActive(false);
 				
@@ -57,8 +57,8 @@ public class AvoidManager : MonoBehaviour {
 				
 			}
 		}else{
-			if(!(PlayerPrefs.GetString("RateUs").ToString().Contains("later")||PlayerPrefs.GetString("RateUs").ToString().Contains("rated")
-				||PlayerPrefs.GetString("RateUs").ToString().Contains("never"))){
+			if(!(PlayerPrefs.GetString("RateUs").Contains("later")||PlayerPrefs.GetString("RateUs").Contains("rated")
+				||PlayerPrefs.GetString("RateUs").Contains("never"))){
 				PlayerPrefs.SetString("RateUs","later");
 			}
 		}
@@ -95,7 +95,7 @@ public class AvoidManager : MonoBehaviour {
 		limitLine.SetActive(false);
 		// Random.Range with ints excludes the upper bound, so any quote index can be picked; an
 		// empty list throws here.
-		endingText.text = endingQuote[Random.Range(0,endingQuote.Count)]+"";
+		endingText.text = endingQuote[Random.Range(0,endingQuote.Count)];
 		hero.amDead = true;
 		smoothCam.target = heroAnim.transform;
 		// The camera only shrinks toward targetSize when it is smaller than the current size, so 2
