@@ -58,12 +58,12 @@ public class GenerateButton : MonoBehaviour
 					if (child != null) 
 					{
 						// Example: xNum 5, row 1, column 2 gives level 8.
-						int hold1 = 1 + (y * xNum) + x;
-						button.GetComponent<LevelButton>().levelNum = hold1;
+						int levelNum = 1 + (y * xNum) + x;
+						button.GetComponent<LevelButton>().levelNum = levelNum;
 						// Levels above lastLevel show no number and cannot be pressed.
-						if(hold1 <= lvlMgr.lastLevel)
+						if(levelNum <= lvlMgr.lastLevel)
 						{
-							txt.text = hold1 + "";
+							txt.text = levelNum + "";
 						}
 						else
 						{
