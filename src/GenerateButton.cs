@@ -82,7 +82,7 @@ public class GenerateButton : MonoBehaviour
 			// in a 500-wide parent adds 0.1. Offsets are then zeroed.
 			t.anchorMin = new Vector2(t.anchorMin.x + (t.offsetMin.x / pt.rect.width), t.anchorMin.y + (t.offsetMin.y / pt.rect.height));
 			t.anchorMax = new Vector2(t.anchorMax.x + (t.offsetMax.x / pt.rect.width), t.anchorMax.y + (t.offsetMax.y / pt.rect.height));
-			t.offsetMax = t.offsetMin = new Vector2(0.0f, 0.0f);
+			t.offsetMax = t.offsetMin = Vector2.zero;
 	}	
 	
 	// Update is called once per frame

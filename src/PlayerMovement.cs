@@ -189,7 +189,7 @@ public class PlayerMovement : MonoBehaviour
 			if(transform.position.x > 6.5f)
 			{
 				inputForce = 0.0f;
-				body.velocity = new Vector2(0.0f,0.0f);
+				body.velocity = Vector2.zero;
 				body.AddForce(new Vector2(-2.0f,5.0f),ForceMode2D.Impulse);
 				// canMove goes false for 0.75 s, so the knockback fires once per crossing.
 				StartCoroutine("disableForTime");
@@ -198,7 +198,7 @@ public class PlayerMovement : MonoBehaviour
 			else if(transform.position.x < -6.5f)
 			{
 				inputForce = 0.0f;
-				body.velocity = new Vector2(0.0f,0.0f);
+				body.velocity = Vector2.zero;
 				body.AddForce(new Vector2(2.0f,5.0f),ForceMode2D.Impulse);
 				StartCoroutine("disableForTime");
 				audio.PlayOneShot(hurtAudio);
